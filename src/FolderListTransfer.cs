@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 
-using Sage.Constants;
 using Sage.IO;
 using Sage.Sto.CompanyToolsWinForm.Properties;
 using Sage.Windows.Forms.CRE.Controls;
@@ -98,6 +97,9 @@ namespace Sage.Sto.CompanyToolsWinForm
 			// Setup a temp data folder.
 			string tempControlFileFolder = Path.Combine(Paths.TempFolder.ToString(), Resources.TemporaryControlFileFolderName);
 			Directory.CreateDirectory(tempControlFileFolder);
+			Filenames _filenames = new FilenamesClass();
+			_filenames.Add(Path.Combine(_path, "ts.ctl"));
+			tool.Copy(_filenames, tempControlFileFolder);
 
 			DatafolderInfo _info = new DatafolderInfo();
 			string _company;
@@ -105,7 +107,7 @@ namespace Sage.Sto.CompanyToolsWinForm
 			DataFolderType _type = DataFolderType.Enterprise;
 
 
-			_dataFolder.GetDataFolderInformationExclusive(_path, out _company, out _description, out _type, true);
+			_dataFolder.GetDataFolderInformationExclusive(tempControlFileFolder, out _company, out _description, out _type, true);
 			_info.CompanyName = _company;
 
 			if (!Paths.IsWorkstation)

@@ -94,9 +94,9 @@ namespace Sage.Sto.CompanyToolsWinForm
 
             string tsupFile = "TSUP.EXE";
             // Quotes are stripped from every path so that no value can end the quoted argument
-            // early. The "> file" part is passed to TSUP as arguments, because no shell runs when
-            // UseShellExecute is false.
-            string tsupArgs = string.Format("-SP --folder=\"{0}\" --print-file=\"{1}\" > \"{2}\"", StripQuotes(folder), StripQuotes(logFileName), StripQuotes(errLogFile));
+            // early. No shell runs when UseShellExecute is false, so TSUP's standard output is
+            // redirected here and written to the error file.
+            string tsupArgs = string.Format("-SP --folder=\"{0}\" --print-file=\"{1}\"", StripQuotes(folder), StripQuotes(logFileName));
 
             ProcessStartInfo pr = new ProcessStartInfo();
             pr.Arguments = tsupArgs;
@@ -104,8 +104,10 @@ namespace Sage.Sto.CompanyToolsWinForm
             pr.FileName = tsupFile;
             pr.UseShellExecute = false;
             pr.WindowStyle = ProcessWindowStyle.Hidden;
+            pr.RedirectStandardOutput = true;
 
             Process proc = Process.Start(pr);
+            File.WriteAllText(errLogFile, proc.StandardOutput.ReadToEnd());
             proc.WaitForExit();
             _upgradeResult = proc.ExitCode;
         }

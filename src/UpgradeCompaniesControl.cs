@@ -541,10 +541,11 @@ namespace Sage.Sto.CompanyToolsWinForm
     {
       // Precondition: HelpProviderReference must be set before the control loads.
       this._helpProvider.SetHelpPage(this.companyList, "Upgrade_Companies_Window\\Upgrade_Companies_Window.htm#Company_List");
-      // Only top-level nodes are visited here.
+      // The description boxes stand on the folder nodes under each company node.
       if (this.companyList.Nodes != null)
       {
-        foreach (TreeNodeAdv node in this.companyList.Nodes)
+        foreach (TreeNodeAdv companyNode in this.companyList.Nodes)
+        foreach (TreeNodeAdv node in companyNode.Nodes)
         {
           if (node.CustomControl != null)
           {

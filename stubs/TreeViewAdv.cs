@@ -16,6 +16,7 @@ namespace Syncfusion.Drawing
 		None
 	}
 
+	/// <summary>A brush of the tree's look; the plain look here draws with the framework's colours.</summary>
 	public class BrushInfo
 	{
 		public BrushInfo()
@@ -24,14 +25,7 @@ namespace Syncfusion.Drawing
 
 		public BrushInfo(GradientStyle style, Color foreColor, Color backColor)
 		{
-			Style = style;
-			ForeColor = foreColor;
-			BackColor = backColor;
 		}
-
-		public GradientStyle Style { get; private set; }
-		public Color ForeColor { get; private set; }
-		public Color BackColor { get; private set; }
 	}
 }
 
@@ -57,16 +51,12 @@ namespace Syncfusion.Windows.Forms.Tools
 		FocusText
 	}
 
+	/// <summary>A part of a node's row; the framework's tree view lays out its rows itself.</summary>
 	public class TreeNodePrimitive
 	{
 		public TreeNodePrimitive(int position, PredefinedPrimitiveTypes type)
 		{
-			Position = position;
-			Type = type;
 		}
-
-		public int Position { get; private set; }
-		public PredefinedPrimitiveTypes Type { get; private set; }
 	}
 
 	public class TreeNodeAdvStyleInfo
@@ -82,12 +72,7 @@ namespace Syncfusion.Windows.Forms.Tools
 	{
 		public StyleNamePair(string name, TreeNodeAdvStyleInfo style)
 		{
-			Name = name;
-			Style = style;
 		}
-
-		public string Name { get; private set; }
-		public TreeNodeAdvStyleInfo Style { get; private set; }
 	}
 
 	/// <summary>The help text and tool tip boxes of the tree.</summary>

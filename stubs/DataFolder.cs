@@ -25,6 +25,7 @@ namespace Interop.tsDataFolder
 			out DataFolderType type, bool exclusive)
 		{
 			string file = Path.Combine(folder, ControlFileName);
+			// Checked as Windows would, since root may open a read-only file for writing here.
 			if (exclusive && (File.GetAttributes(file) & FileAttributes.ReadOnly) != 0)
 			{
 				throw new UnauthorizedAccessException(string.Format("The control file '{0}' is read-only.", file));

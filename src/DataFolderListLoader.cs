@@ -98,8 +98,8 @@ namespace Sage.Sto.CompanyToolsWinForm
 						{
 							string path = stream.ReadLine();
 
-							// Append Drive Letter.
-							path = AppendDriveLetter(path, searchDrives.Drives);
+							// Append Drive Letter; a blank line stays blank and is skipped.
+							path = string.IsNullOrEmpty(path) ? path : AppendDriveLetter(path, searchDrives.Drives);
 
 							// Verify path exists.
 							if (!string.IsNullOrEmpty(path) && System.IO.Directory.Exists(path))

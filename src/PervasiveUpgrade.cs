@@ -106,10 +106,12 @@ namespace Sage.Sto.CompanyToolsWinForm
             pr.WindowStyle = ProcessWindowStyle.Hidden;
             pr.RedirectStandardOutput = true;
 
-            Process proc = Process.Start(pr);
-            File.WriteAllText(errLogFile, proc.StandardOutput.ReadToEnd());
-            proc.WaitForExit();
-            _upgradeResult = proc.ExitCode;
+            using (Process proc = Process.Start(pr))
+            {
+                File.WriteAllText(errLogFile, proc.StandardOutput.ReadToEnd());
+                proc.WaitForExit();
+                _upgradeResult = proc.ExitCode;
+            }
         }
 
         private static string StripQuotes(string value)

@@ -81,9 +81,13 @@ namespace Sage.Sto.CompanyToolsWinForm
         /// </summary>
         public bool UpdateCompanyAndFolders()
         {
-            // Recreated on every call, so the pending control file descriptions reflect only the
-            // folders checked this time.
+            // Recreated on every call, and every flag cleared, so the pending control file
+            // descriptions and the selected folder list reflect only the folders checked this time.
             _UpdateControlfileDesc = new Dictionary<string, string>();
+            foreach (DatafolderInfo info in this._dataFolderList)
+            {
+                info.FolderSelectedForUpgrade = false;
+            }
 
             foreach (TreeNodeAdv folderNode in this.companyList.CheckedNodes)
             {

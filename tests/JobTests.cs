@@ -134,6 +134,10 @@ public class JobTests : IDisposable
 			service.GetAllCompaniesAndFolders().Rows.Cast<DataRow>().Select(r => r["CompanyId"] + " " + r["DataFolderPath"] + "=" + r["Description"]));
 		Assert.Contains("Description=New C/Data/Co2", File.ReadAllText("C/Data/Co2/ts.ctl"));
 		Assert.Contains("Description=Books", File.ReadAllText("C/Data/Co3/ts.ctl"));
+
+		Folders(Tree(control)).First(node => node.Text == "C/Data/Co2").Checked = false;
+		Assert.True(control.UpdateCompanyAndFolders());
+		Assert.Equal(new[] { "C/Data/Co1" }, control.GetSelectedFolderList());
 	}
 
 	[Fact]

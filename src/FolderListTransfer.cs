@@ -112,8 +112,7 @@ namespace Sage.Sto.CompanyToolsWinForm
 
 			if (!Paths.IsWorkstation)
 			{
-				string _uncPath = PathUtils.GetUNCPathForFilePath(_path);
-				_path = _uncPath;
+				_path = PathUtils.GetUNCPathForFilePath(_path);
 				_info.FolderPath = _path;
 				_info.FolderDescription = _description;
 				_info.FolderType = _type;

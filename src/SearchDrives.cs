@@ -29,11 +29,11 @@ namespace Sage.Sto.CompanyToolsWinForm
 				this.Drives = ValidDrives;
 				return;
 			}
-			object _value = key.GetValue(SEARCH_DRIVES_KEY, string.Empty);
+			object value = key.GetValue(SEARCH_DRIVES_KEY, string.Empty);
 			key.Close();
 
 
-			this.Drives = (string)_value;
+			this.Drives = (string)value;
 			if (this.Drives == null || this.Drives == string.Empty)
 			{
 				this.Drives = ValidDrives;
@@ -79,16 +79,16 @@ namespace Sage.Sto.CompanyToolsWinForm
 				string[] validDrives = Directory.GetLogicalDrives();
 
 
-				string _drives = string.Empty;
+				string drives = string.Empty;
 				foreach (string vdrive in validDrives)
 				{
 					// A: and B: are not added to the list, the list begins with the C: drive.
 					if (vdrive[0] > 'B')
 					{
-						_drives += vdrive[0];
+						drives += vdrive[0];
 					}
 				}
-				return _drives;
+				return drives;
 			}
 		}
 		#endregion

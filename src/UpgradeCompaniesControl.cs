@@ -72,7 +72,7 @@ namespace Sage.Sto.CompanyToolsWinForm
         public bool CompanyFoldersSelected()
         {
             // Any checked node counts, whether company or folder.
-            return ((System.Collections.ArrayList)this.companyList.CheckedNodes).Count > 0;
+            return this.companyList.CheckedNodes.Count > 0;
         }
 
         /// <summary>
@@ -495,8 +495,8 @@ namespace Sage.Sto.CompanyToolsWinForm
 
     private void UniqueDescriptionCheck(TextBox desc)
     {
-      DatafolderInfo descIndex = desc.Tag as DatafolderInfo;
-      if (descIndex == null)
+      DatafolderInfo descFolder = desc.Tag as DatafolderInfo;
+      if (descFolder == null)
       {
         return;
       }
@@ -505,8 +505,8 @@ namespace Sage.Sto.CompanyToolsWinForm
         // Compares against the stored descriptions of the company's other folders, not their text
         // boxes, after trimming and case-sensitively. The folder itself is excluded by path.
         if (info.FolderDescription.Trim() == desc.Text.Trim() &&
-            info.CompanyName == descIndex.CompanyName &&
-            info.FolderPath != descIndex.FolderPath)
+            info.CompanyName == descFolder.CompanyName &&
+            info.FolderPath != descFolder.FolderPath)
         {
           this.ShowTaskMessageBox(stringTable.UpgradeFolderDescriptionExistsSummary,
                                   stringTable.UpgradeFolderDescriptionExistsDetails,
@@ -524,7 +524,7 @@ namespace Sage.Sto.CompanyToolsWinForm
       OKbutton.Add(DialogResult.OK, "Close");
 
       // The option flag is true only when a key is given.
-      TaskMessageBoxOptions optionsTaskDialog = new TaskMessageBoxOptions(string.IsNullOrEmpty(sKey) ? false : true, sKey, OKbutton);
+      TaskMessageBoxOptions optionsTaskDialog = new TaskMessageBoxOptions(!string.IsNullOrEmpty(sKey), sKey, OKbutton);
       TaskMessageBox.Show(sMessageSummary, sTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning, optionsTaskDialog, sMessageDetails);
     }
 

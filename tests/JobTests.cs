@@ -49,7 +49,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job1_ListsTheCompaniesAndFoldersOfTheService()
+	public void ListsTheCompaniesAndFoldersOfTheService()
 	{
 		CompanyManagementService service = new CompanyManagementService();
 		service.AddCompanyAndPath("Acme", @"C:\Acme\Main", "Main books", 0);
@@ -64,7 +64,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job2_WithAnEmptyServiceListsTheFoldersOnDiskThroughTheSearchDrives()
+	public void WithAnEmptyServiceListsTheFoldersOnDiskThroughTheSearchDrives()
 	{
 		DataFolder("Co1", "Acme", "Main books", false);
 		DataFolder("Co2", "Acme", "Archive", true);
@@ -77,7 +77,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job3_CheckingAFolderEnablesItsBoxAndTellsTheHost()
+	public void CheckingAFolderEnablesItsBoxAndTellsTheHost()
 	{
 		UpgradeCompaniesControl control = ShowTwoFolders();
 		int changes = 0;
@@ -95,7 +95,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_LeavingADescriptionBoxWarnsOfABlankOrDuplicateDescriptionUnlessEscaped()
+	public void LeavingADescriptionBoxWarnsOfABlankOrDuplicateDescriptionUnlessEscaped()
 	{
 		UpgradeCompaniesControl control = ShowTwoFolders();
 		TreeNodeAdv folder = Folders(Tree(control)).First();
@@ -114,7 +114,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job5_SavesTheCheckedFoldersToTheServiceAndTheirControlFiles()
+	public void SavesTheCheckedFoldersToTheServiceAndTheirControlFiles()
 	{
 		DataFolder("Co3", "Baker", "Books", false);
 		UpgradeCompaniesControl control = ShowTwoFolders();
@@ -141,7 +141,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job6_TheCompanyListAndEachDescriptionBoxGetTheirHelpPages()
+	public void TheCompanyListAndEachDescriptionBoxGetTheirHelpPages()
 	{
 		Sage.UI.Help.HelpProvider help = new Sage.UI.Help.HelpProvider();
 		UpgradeCompaniesControl control = ShowTwoFolders(help);
@@ -151,7 +151,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job7_TransfersEachFolderOnDiskOnceAndInUncFormOffAWorkstation()
+	public void TransfersEachFolderOnDiskOnceAndInUncFormOffAWorkstation()
 	{
 		DataFolder("Co1", "Acme", "Main books", false);
 		DataFolder("Co2", "Baker", "Books", true);
@@ -169,7 +169,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void Job8_UpgradesEachFolderAndStopsAtAFailureUnlessToldToContinue()
+	public void UpgradesEachFolderAndStopsAtAFailureUnlessToldToContinue()
 	{
 		DataFolder("Good", "Acme", "Main books", false);
 		string bad = Directory.CreateDirectory(Path.Combine(Root, "Bad")).FullName;
